@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using ColorUtilities;
+using static ColorUtilities;
 
 /// <summary>
 /// Lever tile: each time the player enters its trigger it flips one or two block colours and swaps

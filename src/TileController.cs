@@ -288,7 +288,7 @@ public class TileController : MonoBehaviour
             }
             // Entry is refused only when direction equals one of the belt's oriented forbidden
             // vectors. Other directions pass.
-            List<Vector2> forbiddenVectors = conveyorBelt.GetComponent<ConveyorBelt>().GetForbiddenEnterFromVectorsOriented();
+            Vector2[] forbiddenVectors = conveyorBelt.GetComponent<ConveyorBelt>().GetForbiddenEnterFromVectorsOriented();
             foreach (Vector2 forbiddenVector in forbiddenVectors)
             {
                 if (forbiddenVector == direction)
