@@ -28,8 +28,7 @@ public class ConveyorBelt : MonoBehaviour
             Mathf.Sin(transform.eulerAngles.z * Mathf.Deg2Rad));
         directionVec.Normalize();
 
-        // Exact float equality: for a rotation of 90 the cosine is not exactly zero, so the match
-        // can fail and orientation stays 0.
+        // Vector2 equality is tolerant, so the rotated vector matches at every quarter turn.
         if (directionVec == Vector2.up)
             orientation = 90;
         if (directionVec == Vector2.left)

@@ -51,8 +51,7 @@ public class LaserRedirector : MonoBehaviour
         particles = transform.Find("LaserParticles").GetComponent<ParticleSystem>();
         
 
-        // Exact float equality with the rotation vector; an inexact match leaves direction None
-        // and Update returns early.
+        // Vector2 equality is tolerant, so the rotated vector matches at every quarter turn.
         if (directionVec == Vector2.up)
             laserDirection = LaserDir.Up;
         if (directionVec == Vector2.left)

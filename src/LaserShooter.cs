@@ -48,8 +48,7 @@ public class LaserShooter : MonoBehaviour
         particles = transform.Find("LaserParticles").GetComponent<ParticleSystem>();
         
 
-        // Exact float equality; an inexact rotation leaves direction None, and Update then does
-        // nothing.
+        // Vector2 equality is tolerant, so the rotated vector matches at every quarter turn.
         if (directionVec == Vector2.up)
             laserDirection = LaserDir.Up;
         if (directionVec == Vector2.left)

@@ -29,7 +29,7 @@ public class PlayerSwipeMovement : MonoBehaviour
     /// The minimum time between moves in seconds, measured from when the last move was accepted.
     /// </summary>
     private float timeBetweenMove = 0.01f; // the amount of time between inputs
-    private bool isDpadInput;
+    public bool isDpadInput;
     private bool isButtonDown;
     public bool firstSwipeDone = false;
 

@@ -625,13 +625,12 @@ public class TileController : MonoBehaviour
         GameObject[] levers = GameObject.FindGameObjectsWithTag("Lever");
         foreach (GameObject currentLeverGameObject in levers)
         {
-            // Whenever a Lever exists, colorsToFlip must hold at least two entries, or the access
-            // at index 1 throws. The pair matches in either order, and further entries are
-            // ignored.
+            // The pair is the first and the last entry, in either order, so a one-colour flip
+            // matches a lever whose two colours are both that colour.
             TwoColorLever currentLever = currentLeverGameObject.GetComponent<TwoColorLever>();
             // if it matches one of the two colors that we are flipping, flip the lever
-            if ((currentLever.colorToFlip1 == colorsToFlip[0] && currentLever.colorToFlip2 == colorsToFlip[1])
-                || (currentLever.colorToFlip1 == colorsToFlip[1] && currentLever.colorToFlip2 == colorsToFlip[0]))
+            if ((currentLever.colorToFlip1 == colorsToFlip[0] && currentLever.colorToFlip2 == colorsToFlip[colorsToFlip.Length - 1])
+                || (currentLever.colorToFlip1 == colorsToFlip[colorsToFlip.Length - 1] && currentLever.colorToFlip2 == colorsToFlip[0]))
             {
                 currentLever.isLeft = !currentLever.isLeft;
             }
