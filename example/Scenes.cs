@@ -225,7 +225,7 @@ public static class Scenes
         }
         else if (cell == 'b' || cell == 'O')
         {
-            GameObject obj = Make("Block", x, y, null, "Block");
+            GameObject obj = Make(cell == 'b' ? "BlueBlock" : "OrangeBlock", x, y, null, "Block");
             Renderer("BlockSprite", obj.transform);
             Block block = obj.AddComponent<Block>();
             block.blockColor = cell == 'b' ? ColorUtilities.BlockColor.Blue : ColorUtilities.BlockColor.Orange;
