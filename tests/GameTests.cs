@@ -48,6 +48,7 @@ public class GameTests
         Assert.True(game.audioMixer.GetFloat("MusicVolume", out float music));
         Assert.Equal(-7, music);
         Assert.NotEqual(0f, Camera.main.transform.position.y);
+        game.SetScreenShakeTrauma(0);
     }
 
     [Fact]
@@ -117,10 +118,13 @@ public class GameTests
     [Fact]
     public void HandlesMapTheVolumeRangeBothWaysAndStayInIt()
     {
+        // Set once the old scene's handles are gone, before the new ones start
+        SceneManager.LoadScene("MainMenuScreen");
+        Host.Frame();
         Game.theGame.SetScreenShakeTrauma(0);
         Game.theGame.SetMusicVolume(Game.minDB);
         Game.theGame.SetSfxVolume(Game.maxDB);
-        Load("MainMenuScreen");
+        Host.Run(0.04f);
         Assert.Equal(-3.25f, HandleX("MusicSlider"), 3);
         Assert.Equal(5.8f, HandleX("SFXSlider"), 3);
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,7 +10,9 @@ using Xunit;
 // Drives the game through the example's scenes and commands
 static class Play
 {
-    static Play()
+    // Before any test runs
+    [ModuleInitializer]
+    internal static void Boot()
     {
         Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         Scenes.Boot();
