@@ -22,7 +22,7 @@ public static class Scenes
         "_ . 1 B F . o O . _",
     };
 
-    public static readonly List<string> levelNames = new List<string>();
+    static readonly List<string> levelNames = new List<string>();
 
     // Creates the kept Game and camera, registers every scene and loads the menu
     public static void Boot()
