@@ -118,9 +118,7 @@ public class Tutorial_Area1 : MonoBehaviour
         {
             float yIndicator = (exitYMax - exitYMin) * t + exitYMin;
 
-            // This sets localPosition from the world x, so the two agree only while the parent
-            // sits at x = 0.
-            tutorialPart2Icon.transform.localPosition = new Vector3(tutorialPart2Icon.transform.position.x, yIndicator, 0.0f);
+            tutorialPart2Icon.transform.localPosition = new Vector3(tutorialPart2Icon.transform.localPosition.x, yIndicator, 0.0f);
             tutorialPart2Icon.enabled = true;
 
             if(queueChangeState)

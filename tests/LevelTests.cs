@@ -65,7 +65,11 @@ public class LevelTests
     public void TutorialsHoldTheCatUntilTheirLastStep()
     {
         Load("GP_Area1_Level0");
-        Do("right", "click Tutorial ClickNext", "click Tutorial ClickNext");
+        // The exit icon keeps its place under a tutorial that is not at x = 0
+        GameObject.Find("Tutorial").transform.position = new Vector3(2, 0, 0);
+        Do("right", "click Tutorial ClickNext");
+        Assert.Equal(2f, GameObject.Find("Tutorial/TutorialPart2/exit_0").transform.position.x);
+        Do("click Tutorial ClickNext");
         Assert.Equal(Cell(0, 1), PlayerCell);
         Assert.True(GameObject.Find("Cover"));
         Do("click Tutorial ClickNext", "right");
