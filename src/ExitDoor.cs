@@ -86,9 +86,8 @@ public class ExitDoor : MonoBehaviour
                 animator.SetBool("IsClosing", true);
                 animator.SetBool("IsOpen", false);
                 lockedFinished = true;
-                // Waits for the opening clip length on a closing transition; the open path
-                // likewise waits for the closing length.
-                StartCoroutine(IsOpeningFinish(openingLength));
+                // Each transition waits for the length of its own clip.
+                StartCoroutine(IsOpeningFinish(closingLength));
 
 
 
@@ -100,7 +99,7 @@ public class ExitDoor : MonoBehaviour
                 animator.SetBool("IsOpening", true);
                 animator.SetBool("IsClose", false);
                 openedFinished = true;
-                StartCoroutine(IsClosingFinish(closingLength));
+                StartCoroutine(IsClosingFinish(openingLength));
 
 
             }

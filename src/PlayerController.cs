@@ -173,8 +173,7 @@ public class PlayerController : MonoBehaviour
         bool deathFromEmptyTile = tileController.CheckIfDeathFromEmptyTile(gridPosition);
         bool deathFromLaser = tileController.CheckIfDeathFromLaser(gridPosition);
 
-        // Both checks can be true together, and then both death sounds play and two Death routines
-        // start.
+        // Both checks can be true together; the laser death then takes the place of the fall.
         if ((deathFromEmptyTile || deathFromLaser) && !isDead) {
             Game.theGame.SetScreenShakeTrauma(0.2f);
             isDead = true;
@@ -184,7 +183,7 @@ public class PlayerController : MonoBehaviour
                 sadMeowAudio.Play();
                 StartCoroutine(Death(PlayerController.DeathType.Laser));
             }
-            if (deathFromEmptyTile) {
+            else if (deathFromEmptyTile) {
                 fallDeathAudio.Play();
                 StartCoroutine(Death(PlayerController.DeathType.Falling));
             }

@@ -84,7 +84,7 @@ public class SettingsController : MonoBehaviour
                     }
                 }
             }
-            else if (touch.phase == TouchPhase.Ended)
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
                 // Only releasing the SFX slider plays the button sound.
                 if (sfxSliderHeld)
@@ -94,7 +94,7 @@ public class SettingsController : MonoBehaviour
             }
             else
             {
-                // Every other phase (Moved, Stationary, Canceled) drags the held handle. If both
+                // Every other phase (Moved, Stationary) drags the held handle. If both
                 // are held, only SFX moves.
                 Vector3 touchPos = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, 0));
                 if (sfxSliderHeld)
