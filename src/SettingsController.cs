@@ -30,15 +30,14 @@ public class SettingsController : MonoBehaviour
         sfxSlider = transform.Find("SFXSlider").gameObject;
         sfxSliderBounds = sfxSlider.transform.Find("Bounds");
 
-        // Here maxDb holds the SFX volume and minDb holds the music volume.
-        float maxDb = Game.theGame.GetSfxVolume();
-        float minDb = Game.theGame.GetMusicVolume();
+        float sfxDb = Game.theGame.GetSfxVolume();
+        float musicDb = Game.theGame.GetMusicVolume();
 
         // Setting the visual sliders to the correct volume
-        float sfxPercentPos = (maxDb - Game.minDB) / (Game.maxDB - Game.minDB);
+        float sfxPercentPos = (sfxDb - Game.minDB) / (Game.maxDB - Game.minDB);
         // Converts dB to handle x. The default -16 dB gives (-16 + 40) / 40.4 ≈ 0.594, so x ≈ 9.05
         // * 0.594 - 3.25 ≈ 2.13.
-        float musicPercentPos = (minDb - Game.minDB) / (Game.maxDB - Game.minDB);
+        float musicPercentPos = (musicDb - Game.minDB) / (Game.maxDB - Game.minDB);
         float sfxNewPos = (sliderMaxX - sliderMinX) * sfxPercentPos + sliderMinX;
         float musicNewPos = (sliderMaxX - sliderMinX) * musicPercentPos + sliderMinX;
         sfxSlider.transform.position = new Vector3(sfxNewPos, sfxSlider.transform.position.y, sfxSlider.transform.position.z);
