@@ -43,8 +43,8 @@ public class ExitDoor : MonoBehaviour
         }
     }
     bool locked;
-    bool lockedFinished;
-    bool openedFinished;
+    bool closingRunning;
+    bool openingRunning;
     /// <summary>
     /// On the first update the idle state is set directly with no transition; later calls drive the
     /// animator bools.
@@ -79,27 +79,27 @@ public class ExitDoor : MonoBehaviour
             }
             isInitial = false;
 
-            // The Finished flags stop a new transition coroutine while one is pending; each is
+            // The Running flags stop a new transition coroutine while one is pending; each is
             // cleared when its coroutine ends.
-            if (locked && !lockedFinished)
+            if (locked && !closingRunning)
             {
                 animator.SetBool("IsClosing", true);
                 animator.SetBool("IsOpen", false);
-                lockedFinished = true;
+                closingRunning = true;
                 // Each transition waits for the length of its own clip.
-                StartCoroutine(IsOpeningFinish(closingLength));
+                StartCoroutine(IsClosingFinish(closingLength));
 
 
 
 
             }
-            else if (!locked && !openedFinished)
+            else if (!locked && !openingRunning)
             {
 
                 animator.SetBool("IsOpening", true);
                 animator.SetBool("IsClose", false);
-                openedFinished = true;
-                StartCoroutine(IsClosingFinish(openingLength));
+                openingRunning = true;
+                StartCoroutine(IsOpeningFinish(openingLength));
 
 
             }
@@ -111,18 +111,18 @@ public class ExitDoor : MonoBehaviour
         return locked;
     }
 
-    IEnumerator IsOpeningFinish(float Length)
+    IEnumerator IsClosingFinish(float Length)
     {
         yield return new WaitForSeconds(Length);
         animator.SetBool("IsClosing", false);
         animator.SetBool("IsClose", true);
-        lockedFinished = false;
+        closingRunning = false;
     }
-    IEnumerator IsClosingFinish(float Length)
+    IEnumerator IsOpeningFinish(float Length)
     {
         yield return new WaitForSeconds(Length);
         animator.SetBool("IsOpening", false);
         animator.SetBool("IsOpen", true);
-        openedFinished = false;
+        openingRunning = false;
     }
 }
