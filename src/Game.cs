@@ -60,7 +60,7 @@ public class Game : MonoBehaviour
         gameCam.transform.position = cameraRestingPosition;
 
         // SCREENSHAKE
-        float shake = screenShakeTrauma * screenShakeTrauma * 5;
+        float shake = screenShakeTrauma * screenShakeTrauma * SCREENSHAKE_MAX;
         // Shake amplitude is trauma squared times 5: trauma 1 gives ±5 units, and 0.5 gives ±1.25.
         // It uses the value from before the clamp below, so trauma above 1 shakes harder for one
         // frame.
