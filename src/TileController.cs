@@ -343,10 +343,10 @@ public class TileController : MonoBehaviour
             }
         }
 
-        GameObject[] pins = GameObject.FindGameObjectsWithTag("Block");
-        foreach (GameObject pin in pins)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("Block");
+        foreach (GameObject blockGameObject in blocks)
         {
-            Block block = pin.GetComponent<Block>();
+            Block block = blockGameObject.GetComponent<Block>();
             Vector3Int blockPosition = GetTileFromWorldState(block.transform.position);
             // Only blocks that are currently blocking stop the step; lowered blocks can be walked
             // over.
@@ -397,10 +397,10 @@ public class TileController : MonoBehaviour
             return true;
         }
 
-        GameObject[] pins = GameObject.FindGameObjectsWithTag("Block");
-        foreach (GameObject pin in pins)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("Block");
+        foreach (GameObject blockGameObject in blocks)
         {
-            Block block = pin.GetComponent<Block>();
+            Block block = blockGameObject.GetComponent<Block>();
             Vector3Int blockPosition = GetTileFromWorldState(block.transform.position);
             if (blockPosition == tilePos && block.isBlocking)
             {
@@ -454,10 +454,10 @@ public class TileController : MonoBehaviour
         // Unlike CanStepOnTile, any Block counts here, whether it is blocking or not.
         string tileName = GetTileNameFromTileCoords(tilePos);
 
-        GameObject[] pins = GameObject.FindGameObjectsWithTag("Block");
-        foreach (GameObject pin in pins)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("Block");
+        foreach (GameObject blockGameObject in blocks)
         {
-            Vector3Int blockPosition = GetTileFromWorldState(pin.transform.position);
+            Vector3Int blockPosition = GetTileFromWorldState(blockGameObject.transform.position);
             if (blockPosition == tilePos)
             {
                 return true;
@@ -526,10 +526,10 @@ public class TileController : MonoBehaviour
                 }
             }
         }
-        GameObject[] pins = GameObject.FindGameObjectsWithTag("Block");
-        foreach (GameObject pin in pins)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("Block");
+        foreach (GameObject blockGameObject in blocks)
         {
-            Block block = pin.GetComponent<Block>();
+            Block block = blockGameObject.GetComponent<Block>();
             if (block.blockColor == blockColor)
             {
                 if (block.isBlocking)
@@ -607,9 +607,9 @@ public class TileController : MonoBehaviour
 
         // for every "block" object in the game
         GameObject[] blocks = GameObject.FindGameObjectsWithTag("Block");
-        foreach (GameObject pinGameObject in blocks)
+        foreach (GameObject blockGameObject in blocks)
         {
-            Block block = pinGameObject.GetComponent<Block>();
+            Block block = blockGameObject.GetComponent<Block>();
             for (int colorToFlipIndex = 0; colorToFlipIndex < colorsToFlip.Length; colorToFlipIndex++)
             {
                 // A block toggles once per matching entry, so a color listed twice leaves it as it
