@@ -72,9 +72,9 @@ public class Fish : MonoBehaviour
         float newY = Mathf.Sin(Time.time * 3f);
         float dist = 0.1f;
 		if(spriteRenderer){
-			var temp = spriteRenderer.gameObject.transform.position;
-			spriteRenderer.transform.position = new Vector3(temp.x,
-                baseY + newY * dist ,temp.z);
+			var position = spriteRenderer.gameObject.transform.position;
+			spriteRenderer.transform.position = new Vector3(position.x,
+                baseY + newY * dist ,position.z);
         }
     }
 

@@ -143,8 +143,8 @@ public class PlayerController : MonoBehaviour
             // The first change only records the spawn tile, so the starting tile is never
             // downgraded.
             if (takenFirstMove) {
-                bool t = tileController.DownGradeTile(lastGridPosition);
-                if (t) {
+                bool downgraded = tileController.DownGradeTile(lastGridPosition);
+                if (downgraded) {
                     Game.theGame.SetScreenShakeTrauma(0.1f);
                     // A tile still present after the downgrade only cracked; a missing one fell.
                     if (!tileController.IsTileAtPosition(lastGridPosition)) {
@@ -161,12 +161,12 @@ public class PlayerController : MonoBehaviour
             lastGridPosition = gridPosition;
         }
 
-        foreach (GameObject p in conveyorBelts) {
-            Vector3Int cBeltPosition = tileController.GetTileFromWorldState(p.transform.position);
+        foreach (GameObject conveyorBelt in conveyorBelts) {
+            Vector3Int cBeltPosition = tileController.GetTileFromWorldState(conveyorBelt.transform.position);
             if (gridPosition == cBeltPosition) {
                 // Started every frame the player is on a belt; the running flag in Conveyor drops
                 // the repeats.
-                StartCoroutine("Conveyor", p); 
+                StartCoroutine("Conveyor", conveyorBelt); 
             }
         }
 
@@ -224,11 +224,11 @@ public class PlayerController : MonoBehaviour
 
             Vector3Int gridPosition = tileController.GetTileFromWorldState(transform.position);
 
-            foreach (GameObject p in conveyorBelts) {
-                Vector3Int cBeltPosition = tileController.GetTileFromWorldState(p.transform.position);
+            foreach (GameObject conveyorBelt in conveyorBelts) {
+                Vector3Int cBeltPosition = tileController.GetTileFromWorldState(conveyorBelt.transform.position);
                 if (gridPosition == cBeltPosition) {
                     isRunning = true;
-                    currentConveyor = p.GetComponent<ConveyorBelt>();
+                    currentConveyor = conveyorBelt.GetComponent<ConveyorBelt>();
                     break;
                 }
             }

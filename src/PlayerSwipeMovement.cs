@@ -83,10 +83,10 @@ public class PlayerSwipeMovement : MonoBehaviour
     SwipeDirection GetSwipeDirection(Touch t)
     {
         // convert touch position to relative position
-        Vector2 currentSwipe = new Vector2(t.position.x / Screen.width, t.position.y / Screen.width);
+        Vector2 touchPos = new Vector2(t.position.x / Screen.width, t.position.y / Screen.width);
 
         // releative distance of touch points
-        Vector2 direction = new Vector2(currentSwipe.x - this.currentSwipe.startPos.x, currentSwipe.y - this.currentSwipe.startPos.y);
+        Vector2 direction = new Vector2(touchPos.x - currentSwipe.startPos.x, touchPos.y - currentSwipe.startPos.y);
 
         // minimal distance for swipe
         if(direction.magnitude < MIN_SWIPE_DISTANCE) {return SwipeDirection.None;}
