@@ -47,7 +47,7 @@ public class ConveyorBelt : MonoBehaviour
     /// </summary>
     Vector2 orientVector(Vector2 directionVec)
     {
-        return (Vector2)(Quaternion.Euler(0, 0, orientation) * (Vector3)directionVec);
+        return Quaternion.Euler(0, 0, orientation) * directionVec;
     }
 
 

@@ -283,9 +283,9 @@ public class PlayerSwipeMovement : MonoBehaviour
             // exactly on the rounded target.
             Vector2 newDeltaPosition = (elapsedTime / MOVE_TIME) * deltaPosition;
             Vector2 currentPosition = oldPosition + newDeltaPosition;
-            rb.MovePosition(new Vector2(currentPosition.x, currentPosition.y));
+            rb.MovePosition(currentPosition);
         }
-        rb.MovePosition(new Vector2(newPosition.x, newPosition.y));
+        rb.MovePosition(newPosition);
         
         isMoveRoutineRunning = false;
     }

@@ -452,8 +452,6 @@ public class TileController : MonoBehaviour
     public bool isTileWallOrBlock(Vector3Int tilePos)
     {
         // Unlike CanStepOnTile, any Block counts here, whether it is blocking or not.
-        string tileName = GetTileNameFromTileCoords(tilePos);
-
         GameObject[] blocks = GameObject.FindGameObjectsWithTag("Block");
         foreach (GameObject blockGameObject in blocks)
         {
