@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
     public List<Sprite> fallingDeathAnim;
 
     private float conveyorBeltMoveInterval = 0.1f;
-    private float fallingDeathTileBetweenFrames = 0.1f;
+    private float fallingDeathTimeBetweenFrames = 0.1f;
 
     public bool takenFirstMove;
     
@@ -313,14 +313,14 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows each frame for fallingDeathTileBetweenFrames (0.1 s), then hides the player.
+    /// Shows each frame for fallingDeathTimeBetweenFrames (0.1 s), then hides the player.
     /// </summary>
     IEnumerator FallingDeathAnim()
     {
         foreach (Sprite item in fallingDeathAnim)
         {
             spriteRenderer.sprite = item;
-            yield return new WaitForSeconds(fallingDeathTileBetweenFrames);
+            yield return new WaitForSeconds(fallingDeathTimeBetweenFrames);
         }
         spriteRenderer.enabled = false;
     }
